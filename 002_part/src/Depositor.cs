@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class Depositor : MonoBehaviour
+{
+    // Oyuncunun topladığı pil sayısı
+    public int toplananPil = 0;
+}
