@@ -85,8 +85,8 @@ public static class Program
         Robot("Robot1", -3f, playerController.MaskType.Mutlu);
         Robot("Robot2", 2f, playerController.MaskType.Sinirli);
 
-        var finish = Make("Finish", -18.5f, 1f);
-        Solid(finish, 1f, 2f).isTrigger = true;
+        var finish = Make("Finish", -18.5f, 2f);
+        Solid(finish, 1f, 4f).isTrigger = true;
         finish.AddComponent<SpriteRenderer>();
         var levelFinish = finish.AddComponent<LevelFinish>();
         levelFinish.sonrakiBolumAdi = "Level2";

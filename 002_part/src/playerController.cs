@@ -125,13 +125,11 @@ public class playerController : MonoBehaviour
         // Release kutu
         if(isGhost && GetComponent<FixedJoint2D>().connectedBody && Input.GetKeyDown(KeyCode.M))
         {
-            // This runs before the grab check, so one M press can release a box and grab again in
-            // the same step.
             GetComponent<FixedJoint2D>().connectedBody = null;
         }
 
         // Ghost kutu kontrolü
-        if(isGhost && GetComponent<Rigidbody2D>().velocity == Vector2.zero && Input.GetKeyDown(KeyCode.M))
+        else if(isGhost && GetComponent<Rigidbody2D>().velocity == Vector2.zero && Input.GetKeyDown(KeyCode.M))
         {
             // Kutu var mı diye kontrol et
 

@@ -89,7 +89,7 @@ namespace UnityEngine
                     v = axis == 0 ? new Vector2(0f, v.y) : new Vector2(v.x, 0f);
                     foreach (var (a, b, gap) in hits) if (gap <= allowed + eps) contacts.Add(Pair(a, b));
                 }
-                foreach (Rigidbody2D g in group) g.velocity = v;
+                body.velocity = v;
             }
             foreach (var (a, b) in contacts.Except(touching).ToList())
             {
