@@ -131,6 +131,7 @@ public class JobTests
         Assert.Equal(3f, box.position.x, 3);
         Play("30");
         Assert.False(joint.enabled);
+        box.position = Get("Ghost").transform.position;
         Play("M");
         Assert.Null(joint.connectedBody);
     }
