@@ -1,5 +1,6 @@
 using System;
 using StandIn;
+using static StandIn.Build;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -16,22 +17,6 @@ public static class Program
     };
 
     public static void Main() => Host.Run(Scenes);
-
-    static GameObject Make(string name, float x, float y, Transform parent = null)
-    {
-        var go = new GameObject(name);
-        go.transform.parent = parent;
-        go.transform.localPosition = new Vector3(x, y, 0f);
-        return go;
-    }
-
-    static BoxCollider2D Solid(GameObject go, float width, float height, int layer = 0)
-    {
-        go.layer = layer;
-        var collider = go.AddComponent<BoxCollider2D>();
-        collider.size = new Vector2(width, height);
-        return collider;
-    }
 
     static void Menu()
     {

@@ -96,4 +96,24 @@ namespace StandIn
             }
         }
     }
+
+    // What the editor does for the starts' scenes: places objects and gives them boxes.
+    public static class Build
+    {
+        public static GameObject Make(string name, float x, float y, Transform parent = null)
+        {
+            var go = new GameObject(name);
+            go.transform.parent = parent;
+            go.transform.localPosition = new Vector3(x, y, 0f);
+            return go;
+        }
+
+        public static BoxCollider2D Solid(GameObject go, float width, float height, int layer = 0)
+        {
+            go.layer = layer;
+            var collider = go.AddComponent<BoxCollider2D>();
+            collider.size = new Vector2(width, height);
+            return collider;
+        }
+    }
 }

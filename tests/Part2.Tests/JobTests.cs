@@ -1,28 +1,12 @@
-using System.IO;
-using System.Linq;
 using StandIn;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 // Bölüm 2'nin işleri: başlangıcın kendi sahneleri, yazılan tuşlar ve kareler üzerinden.
-public class JobTests
+public class JobTests : Jobs
 {
-    readonly StringWriter output = new StringWriter();
-
-    public JobTests()
-    {
-        Host.Out = output;
-        Host.Begin(Program.Scenes);
-    }
-
-    static GameObject Get(string name) => Host.Find(name);
-    static T Of<T>(string name) => Host.Find(name).GetComponent<T>();
-    static void Play(params string[] lines) { foreach (string line in lines) Host.Line(line); }
     static string Scene => SceneManager.GetActiveScene().name;
-    int Count(string line) => output.ToString().Split('\n').Count(l => l == line);
 
     void Level1() => Play("click Start", "");
     void Level2() => Play("click Start", "Tab", "30", "5");
