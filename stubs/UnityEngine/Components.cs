@@ -16,11 +16,11 @@ namespace UnityEngine
         public RigidbodyInterpolation2D interpolation { get; set; }
     }
 
-    public class Collider2D : Behaviour
+    public abstract class Collider2D : Behaviour
     {
         public bool isTrigger;
-        internal virtual Vector2 min => transform.position;
-        internal virtual Vector2 max => transform.position;
+        internal abstract Vector2 min { get; }
+        internal abstract Vector2 max { get; }
     }
 
     public class BoxCollider2D : Collider2D

@@ -67,7 +67,7 @@ namespace UnityEngine
                 if (carried.ContainsKey(body)) continue;
                 var group = carried.Where(p => p.Value == body).Select(p => p.Key).Prepend(body).ToList();
                 var mine = solids.Where(c => group.Any(g => g.gameObject == c.gameObject)).ToList();
-                var others = solids.Except(mine).Where(c => !group.Any(g => g.gameObject == c.gameObject)).ToList();
+                var others = solids.Except(mine).ToList();
                 Vector2 v = body.velocity + new Vector2(0f, -9.81f * body.gravityScale * Time.deltaTime);
                 for (int axis = 0; axis < 2; axis++)
                 {

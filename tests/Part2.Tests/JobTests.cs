@@ -110,9 +110,9 @@ public class JobTests : Jobs
         Play("10 D");
         Assert.Equal(3f, box.position.x, 3);
         Assert.Equal(-1f, Of<BoxController>("Box").visualRoot.localScale.z);
-        Play("M", "10 D");
+        Play("10 A", "M", "10 D");
         Assert.Null(joint.connectedBody);
-        Assert.Equal(3f, box.position.x, 3);
+        Assert.Equal(0f, box.position.x, 3);
         Play("30");
         Assert.False(joint.enabled);
         box.position = Get("Ghost").transform.position;
