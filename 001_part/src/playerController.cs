@@ -321,6 +321,7 @@ public class playerController : MonoBehaviour
             // Zombiyi durdur
             rb.linearVelocity = Vector2.zero; //hız sıfırlama
             horizontalInput = 0f; // input sıfırlama
+            ReleaseGrab(); // Tutulan kutu robota yapışık kalmasın
 
             // The robot's anim is used here without a null check, unlike elsewhere in this class.
             anim.SetFloat("Speed", 0f);

@@ -148,6 +148,10 @@ public class JobTests : Jobs
         float x = box.position.x;
         Play("10 D");
         Assert.Equal(x, box.position.x);
+        Play("30 A", "E");
+        Assert.NotNull(Of<FixedJoint2D>("Robot1"));
+        Play("F", "");
+        Assert.Null(Of<FixedJoint2D>("Robot1"));
     }
 
     [Fact]
