@@ -365,6 +365,8 @@ public class playerController : MonoBehaviour
         if (joint != null)
         {
             Destroy(joint);
+            // Kutu bırakılınca yine serbestçe dönebilsin
+            grabbedBox.GetComponent<Rigidbody2D>().freezeRotation = false;
         }
         grabbedBox = null;
     }
