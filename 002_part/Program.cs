@@ -25,7 +25,7 @@ public static class Program
         new GameObject("Quit").AddComponent<Button>().onClick.AddListener(menu.OyundanCik);
     }
 
-    // Oyuncu ya da hayalet: gövde, kutu eklemi, pil sayacı ve görsel kök.
+    // Oyuncu ya da hayalet: gövde, kutu eklemi, pil sayacı, ayaklarda zemin kontrolü ve görsel kök.
     static playerController Character(string name, float x, float y, float height, bool isGhost)
     {
         var go = Make(name, x, y);
@@ -39,6 +39,7 @@ public static class Program
         pc.jumpForce = 12f;
         pc.groundLayer = 1 << Ground;
         pc.boxLayer = 1 << Box;
+        pc.groundCheck = Make("GroundCheck", 0f, -height / 2f, go.transform).transform;
         pc.visualRoot = Make("Root", 0f, 0f, go.transform).transform;
         return pc;
     }

@@ -161,8 +161,8 @@ public class playerController : MonoBehaviour
                 TryUnpossess(); // Yapılmadıysa tekrar player'a geri dön
         }
 
-        // Jump (Player için, space'e tıklarsa zıplar)
-        if (Input.GetKeyDown(KeyCode.Space) && isGhost == false)
+        // Jump (Player için, yerdeyken space'e tıklarsa zıplar)
+        if (Input.GetKeyDown(KeyCode.Space) && isGhost == false && Physics2D.OverlapCircle(groundCheck.position, checkRadius, groundLayer))
         {
             _idleControl = 0f;
 

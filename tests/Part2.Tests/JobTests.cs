@@ -46,6 +46,8 @@ public class JobTests : Jobs
         Level1();
         Play("Space");
         Assert.Equal(12f, Of<Rigidbody2D>("Player").velocity.y);
+        Play("5", "Space");
+        Assert.True(Of<Rigidbody2D>("Player").velocity.y < 12f);
         Level2();
         Play("Space");
         Assert.Equal(0f, Of<Rigidbody2D>("Ghost").velocity.y);
