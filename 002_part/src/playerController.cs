@@ -44,6 +44,7 @@ public class playerController : MonoBehaviour
     [Header("Kutu Etkileşimi")]
     public float grabDistance = 0.5f; // Elin menzili (Hayalet elini kutuya uzattığında temas etmesi gerektiği için bir grab değeri belirleyeceğiz)
     public LayerMask boxLayer;        // Kutuları seçmek için katman
+    private bool _grabPressed;        // M basışı Update'te saklanır, sonraki fizik adımında bir kez kullanılır
 
     [Header("Görsel")]
     public Transform visualRoot;      // Karakterin çocuğu olan Görsel Kök (Player sağa dönünce visualRoot'u da sağa döndür)
@@ -123,13 +124,13 @@ public class playerController : MonoBehaviour
         }
 
         // Release kutu
-        if(isGhost && GetComponent<FixedJoint2D>().connectedBody && Input.GetKeyDown(KeyCode.M))
+        if(isGhost && GetComponent<FixedJoint2D>().connectedBody && _grabPressed)
         {
             GetComponent<FixedJoint2D>().connectedBody = null;
         }
 
         // Ghost kutu kontrolü
-        else if(isGhost && GetComponent<Rigidbody2D>().velocity == Vector2.zero && Input.GetKeyDown(KeyCode.M))
+        else if(isGhost && GetComponent<Rigidbody2D>().velocity == Vector2.zero && _grabPressed)
         {
             // Kutu var mı diye kontrol et
 
@@ -147,6 +148,7 @@ public class playerController : MonoBehaviour
             }
 
         }
+        _grabPressed = false; // Basış kullanıldı
 
     }
 
@@ -178,6 +180,9 @@ public class playerController : MonoBehaviour
 
      
         
+
+        // Kutu tuşu (FixedUpdate her karede bir kez çalışmaz, basış kaçmasın diye burada okunur)
+        if (Input.GetKeyDown(KeyCode.M)) _grabPressed = true;
 
         // Maske tuşları
         if (Input.GetKeyDown(KeyCode.Alpha1)) currentMask = MaskType.Normal;

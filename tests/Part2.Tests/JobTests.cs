@@ -104,9 +104,9 @@ public class JobTests : Jobs
         Level2();
         FixedJoint2D joint = Of<FixedJoint2D>("Ghost");
         Transform box = Get("Box").transform;
-        Play("D M");
+        Play("D M", "D");
         Assert.Null(joint.connectedBody);
-        Play("A", "M");
+        Play("A", "M", "");
         Assert.Same(Of<Rigidbody2D>("Box"), joint.connectedBody);
         Assert.True(joint.enabled);
         Play("10 D");
@@ -118,7 +118,7 @@ public class JobTests : Jobs
         Play("30");
         Assert.False(joint.enabled);
         box.position = Get("Ghost").transform.position;
-        Play("M");
+        Play("M", "");
         Assert.Null(joint.connectedBody);
     }
 
