@@ -15,6 +15,8 @@ public class LevelFinish : MonoBehaviour
     [Header("UI (Kararma Efekti)")]
     public CanvasGroup siyahEkranPaneli; // Editörden Image atamak yerine bunu atayacağız
 
+    private bool bolumBitti = false; // Çift tetiklenmeyi önlemek için
+
     // Player kapıya (içindeki colliderlar) girince çalışır
     // IsTrigger kutucuğu işaretli olmalı colliderda
     void OnTriggerEnter2D(Collider2D diger)
@@ -26,10 +28,9 @@ public class LevelFinish : MonoBehaviour
             Depositor deposit = diger.GetComponent<Depositor>();
 
             // Eğer playerın üzerine geçmiş olduğu objenin envanterindeki pil sayısı iki ise (oyun 2. bölüme gidecek kadar ilerlemiş ise)
-            if (deposit.toplananPil == 2)
+            if (deposit.toplananPil == 2 && !bolumBitti)
             {
-                // Nothing stops a repeat: each new qualifying trigger entry starts another
-                // coroutine and another load.
+                bolumBitti = true;
                 StartCoroutine(BolumGecmeSureci());
             }          
         }
