@@ -113,14 +113,13 @@ public class playerController : MonoBehaviour
             // GetAxisRaw gives only -1, 0 or 1, so speed changes at once with no easing;
             // accelerationTime is not used here.
             float horizontal = Input.GetAxisRaw("Horizontal") * baseSpeed; // Eğer Axis olarak alırsak kademeli olmaktan çıkar
-            float currentXVelocity = horizontal; // Bu değeri sonra rigidbodye atacağız
 
             // 2. Hareket Yönüne Göre Sprite dönüşümü
             HandleVisualFlip(horizontal);
 
             // play Idle cannot be done for other frames in current architecture. Decided to use different approach for idle
 
-            _rb.velocity = new Vector2(currentXVelocity, _rb.velocity.y); // y'yi değiştirerek diğer frameler için zıplama kabiliyeti kullandırma
+            _rb.velocity = new Vector2(horizontal, _rb.velocity.y); // y'yi değiştirerek diğer frameler için zıplama kabiliyeti kullandırma
         }
 
         // Release kutu
