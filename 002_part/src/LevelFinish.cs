@@ -49,16 +49,14 @@ public class LevelFinish : MonoBehaviour
         // The fade runs on scaled time, so at timeScale 0 it never finishes and the scene never
         // loads.
         float gecenSure = 0f;
-        float value = 0;
         
         // Süre dolana kadar döngüye gir
         while (gecenSure < kararmaSuresi)
         {
             gecenSure += Time.deltaTime;
 
-            // Value'yu artır cünkü geçen süre artıyor ve hep yukarı değer verir (cbsulutta fade out yapacağı için gerekli)
-            value = Mathf.Clamp01(gecenSure / kararmaSuresi);
-            siyahEkranPaneli.alpha = value; // 0-1-1
+            // Alpha'yı artır cünkü geçen süre artıyor ve hep yukarı değer verir (cbsulutta fade out yapacağı için gerekli)
+            siyahEkranPaneli.alpha = Mathf.Clamp01(gecenSure / kararmaSuresi); // 0-1-1
             yield return null; // Bir sonraki freame'e geç
         }
         // Bölümü veya Menüyü separated_levels içindeki bu sahneyi açarak gönder
