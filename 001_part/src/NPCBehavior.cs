@@ -82,10 +82,10 @@ public class NPCBehavior : MonoBehaviour
         float angle = 40f;
         // The sign of movementSpeed picks the ray tilt: +40 degrees when moving right and -40 when
         // moving left, so the ray slants down ahead of the robot.
-        float directionMultiplier = movementSpeed > 0 ? angle : -angle;
+        float rayAngle = movementSpeed > 0 ? angle : -angle;
 
         // Işını döndür
-        Vector3 rayDirection = Quaternion.Euler(0, 0, directionMultiplier) * Vector2.down;
+        Vector3 rayDirection = Quaternion.Euler(0, 0, rayAngle) * Vector2.down;
 
         // 2. Katman Birleştirme (Ground + Stop)
         LayerMask combinedLayer = groundLayer | stopLayers;
