@@ -15,7 +15,6 @@ public class NPCBehavior : MonoBehaviour
     public LayerMask groundLayer;
     public LayerMask stopLayers;
 
-    // --- İstediğin Özel Yöntem ---
     public void GetStunned()
     {
         // Only sets the flag; nothing in this class reads it, so other scripts must check
